@@ -8,7 +8,6 @@ using UnityEngine.SceneManagement;
 /// already overlapping when fire started are caught.
 /// </summary>
 public class PlayerBullet : MonoBehaviour {
-	GameObject temp;
 	// Use this for initialization
 	void Start () {
 		
@@ -31,10 +30,7 @@ public class PlayerBullet : MonoBehaviour {
 				StaticScript.soucerToBeDestroyed--;
 				col.transform.GetChild(0).gameObject.transform.GetChild(3).gameObject.GetComponent<EnemyBullet>().blastSound.Play();			
 				col.transform.GetChild(0).gameObject.transform.GetChild(2).gameObject.SetActive(true);
-					// temp only holds the newest enemy. If two enemies are hit within 0.5 s, only
-					// the last one is destroyed by blastWaiter.
-					temp=col.gameObject;
-				StartCoroutine (blastWaiter (0.5f));
+				StartCoroutine (blastWaiter (col.gameObject, 0.5f));
 		}
 			if (col.tag == "Stone") {
 				Debug.Log ("obstacle");
@@ -43,7 +39,7 @@ public class PlayerBullet : MonoBehaviour {
 			}
 		}
 	}
-	IEnumerator blastWaiter(float waitTime)
+	IEnumerator blastWaiter(GameObject temp, float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
 		Destroy(temp);
