@@ -32,7 +32,7 @@ public class carCollider : MonoBehaviour {
 				StaticScript.isCrashed = true;
 				blastSound.Play ();
 				Debug.Log ("failed");
-				playerScript.failed ();
+				playerScript.crashed ();
 			}
 			// Reaching the Level object counts as a win right away.
 			if (col.tag == "Level") {
