@@ -44,11 +44,10 @@ public class Game {
 		string name = words.Length == 2 ? words[1] : null;
 		switch (words.FirstOrDefault ()) {
 		case "click" when name != null:
-			GameObject button = Engine.objects.FirstOrDefault (obj => obj.name == name && obj.activeInHierarchy && buttons.ContainsKey (obj) && !locks.ContainsValue (obj));
+			GameObject button = Engine.objects.FirstOrDefault (obj => obj.name == name && Shown (obj));
 			if (button == null)
 				return "no button " + name + " to press";
-			if (locks.TryGetValue (button, out GameObject cover) && cover.activeSelf)
-				button = cover;
+			button = Cover (button) ?? button;
 			if (buttons[button] != null)
 				script.gameObject.SendMessage (buttons[button]);
 			Frame ();
@@ -93,8 +92,7 @@ public class Game {
 		var screen = new StringBuilder ("scene " + Engine.scene + "\n");
 		foreach (GameObject obj in Engine.objects.Where (obj => obj.activeInHierarchy && obj.GetComponent<Text> () != null))
 			screen.Append (obj.name + ": " + obj.GetComponent<Text> ().text + "\n");
-		IEnumerable<string> shown = Engine.objects.Where (obj => obj.activeInHierarchy && buttons.ContainsKey (obj) && !locks.ContainsValue (obj))
-			.Select (obj => locks.TryGetValue (obj, out GameObject cover) && cover.activeSelf ? obj.name + " (locked)" : obj.name);
+		IEnumerable<string> shown = Engine.objects.Where (Shown).Select (obj => Cover (obj) != null ? obj.name + " (locked)" : obj.name);
 		if (shown.Any ())
 			screen.Append ("buttons: " + string.Join (", ", shown) + "\n");
 		if (script is Player player) {
@@ -106,6 +104,12 @@ public class Game {
 			screen.Append ("result: " + (StaticScript.GameOver ? "game over" : "level cleared") + "\n");
 		return screen.ToString ();
 	}
+
+	// a button on screen; its lock overlay is pressed through it
+	bool Shown (GameObject obj) => obj.activeInHierarchy && buttons.ContainsKey (obj) && !locks.ContainsValue (obj);
+
+	// the button's lock overlay, while it is shown
+	GameObject Cover (GameObject button) => locks.TryGetValue (button, out GameObject cover) && cover.activeSelf ? cover : null;
 
 	static int Count<T> () => Engine.objects.Count (obj => obj.activeInHierarchy && obj.GetComponent<T> () != null);
 
