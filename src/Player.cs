@@ -37,6 +37,7 @@ public class Player : MonoBehaviour {
 
 	public bool isSuccess;
 	public int overDestroyed;
+	private Coroutine fireRoutine;
 	// Use this for initialization
 	void Start () {
 		Heyzap.HZBannerAd.Hide ();
@@ -450,8 +451,12 @@ public class Player : MonoBehaviour {
 		StaticScript.isFire = true;
 		this.gameObject.transform.GetChild (2).gameObject.SetActive (true);
 		// Firing sets isFire for 0.5 s with player child 2 turned on. Only during that window do
-		// hits register in PlayerBullet.
-		StartCoroutine (fireWaiter (0.5f));
+		// hits register in PlayerBullet. A new shot stops the last shot's timer, so that its own
+		// window runs in full.
+		if (fireRoutine != null) {
+			StopCoroutine (fireRoutine);
+		}
+		fireRoutine = StartCoroutine (fireWaiter (0.5f));
 		Debug.Log (StaticScript.isFire);
 	}
 

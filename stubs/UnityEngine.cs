@@ -144,12 +144,15 @@ namespace UnityEngine {
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo> ();
 
 		// runs to its first yield now; `yield return new WaitForSeconds (s)` resumes after s seconds of game time
-		public void StartCoroutine (IEnumerator routine)
+		public Coroutine StartCoroutine (IEnumerator routine)
 		{
 			var timer = new Timer { owner = this, routine = routine };
 			Engine.timers.Add (timer);
 			timer.Resume ();
+			return timer;
 		}
+
+		public void StopCoroutine (Coroutine routine) => Engine.timers.Remove ((Timer) routine);
 
 		public void InvokeRepeating (string methodName, float time, float repeatRate)
 		{
@@ -175,8 +178,11 @@ namespace UnityEngine {
 		}
 	}
 
+	public class Coroutine {
+	}
+
 	// a coroutine, an invoke or a delayed destroy, waiting on game time
-	class Timer {
+	class Timer : Coroutine {
 		public MonoBehaviour owner;
 		public IEnumerator routine;
 		public string method;

@@ -115,6 +115,9 @@ public class GameTests {
 		Assert.Equal (1, Said ("[sound] saucerBlastSound"));
 		Run ("wait 0.5");
 		Assert.True (Gone (saucer) && Gone (stone));
+		// a second shot within the first one's window keeps its own full 0.5 s
+		WaitFor ("Enemy", 1);
+		Assert.Contains ("destroyText: 2/2", Run ("click Fire", "wait 0.3", "click Fire", "wait 0.3", "aim Enemy"));
 	}
 
 	[Fact]
