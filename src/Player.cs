@@ -48,7 +48,7 @@ public class Player : MonoBehaviour {
 		StaticScript.isCrashed = false;
 		StaticScript.isFire = false;
 		StaticScript.life = 1.0f;
-		StaticScript.DestroyedText = 0;
+		StaticScript.DestroyedCount = 0;
 		// The interval is drawn once here, so every spawn in this run uses the same period,
 		// somewhere between 0.7 and 1.1 seconds.
 		InvokeRepeating ("spawnObstacle", 0, Random.Range(0.7f,1.1f));
@@ -89,7 +89,7 @@ public class Player : MonoBehaviour {
 			if (timeCounter > 0) {
 				timeCounterText.text = min.ToString ("00") + ":" + sec.ToString ("00");
 			}
-			destroyText.text = StaticScript.DestroyedText.ToString()+"/"+overDestroyed.ToString();
+			destroyText.text = StaticScript.DestroyedCount.ToString()+"/"+overDestroyed.ToString();
 			checker ();
 		}
 

@@ -26,7 +26,7 @@ public class PlayerBullet : MonoBehaviour {
 				// The tag is cleared at once so later Stay calls in the same overlap cannot count
 				// this saucer again.
 				col.tag="Untagged";
-				StaticScript.DestroyedText++;
+				StaticScript.DestroyedCount++;
 				StaticScript.soucerToBeDestroyed--;
 				col.transform.GetChild(0).gameObject.transform.GetChild(3).gameObject.GetComponent<EnemyBullet>().blastSound.Play();			
 				col.transform.GetChild(0).gameObject.transform.GetChild(2).gameObject.SetActive(true);

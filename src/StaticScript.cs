@@ -14,6 +14,6 @@ public class StaticScript : MonoBehaviour {
 	public static bool isCrashed;
 	public static bool isFire;
 	public static float life;
-	public static int DestroyedText;
+	public static int DestroyedCount;
 	public static int soucerToBeDestroyed;
 }
