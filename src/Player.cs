@@ -223,155 +223,155 @@ public class Player : MonoBehaviour {
 		switch (StaticScript.LevelSelected) {
 		case 1:
 			timeCounter = 300;
-			StaticScript.soucerToBeDestroyed = 2;
+			StaticScript.saucersToBeDestroyed = 2;
 			// timeCounter is a float, so this prints 300/60 as "5".
 			missionText.text = "Rescue the planet Mercury from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 2:
 			timeCounter = 360;
-			StaticScript.soucerToBeDestroyed = 4;
+			StaticScript.saucersToBeDestroyed = 4;
 			missionText.text = "Rescue the planet Venus from Enemy space Ships within " + timeCounter / 60 + " Minutes.";
 			break;
 		case 3:
 			timeCounter = 420;
-			StaticScript.soucerToBeDestroyed = 4;
+			StaticScript.saucersToBeDestroyed = 4;
 			missionText.text = "Rescue the planet Earth from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 4:
 			timeCounter = 480;
-			StaticScript.soucerToBeDestroyed = 6;
+			StaticScript.saucersToBeDestroyed = 6;
 			missionText.text = "Rescue the planet Mars from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 5:
 			timeCounter = 540;
-			StaticScript.soucerToBeDestroyed = 8;
+			StaticScript.saucersToBeDestroyed = 8;
 			missionText.text = "Rescue the planet Jupiter from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 6:
 			timeCounter = 600;
-			StaticScript.soucerToBeDestroyed = 10;
+			StaticScript.saucersToBeDestroyed = 10;
 			missionText.text = "Rescue the planet Neptune from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 7:
 			timeCounter = 660;
-			StaticScript.soucerToBeDestroyed = 12;
+			StaticScript.saucersToBeDestroyed = 12;
 			missionText.text = "Rescue the planet Privevio Games from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 8:
 			timeCounter = 300;
-			StaticScript.soucerToBeDestroyed = 4;
+			StaticScript.saucersToBeDestroyed = 4;
 			missionText.text = "Rescue the planet Beprore from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 9:
 			timeCounter = 360;
-			StaticScript.soucerToBeDestroyed = 6;
+			StaticScript.saucersToBeDestroyed = 6;
 			missionText.text = "Rescue the planet Hoiter from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 10:
 			timeCounter = 420;
-			StaticScript.soucerToBeDestroyed = 8;
+			StaticScript.saucersToBeDestroyed = 8;
 			missionText.text = "Rescue the planet Ceoturn from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 11:
 			timeCounter = 480;
-			StaticScript.soucerToBeDestroyed = 10;
+			StaticScript.saucersToBeDestroyed = 10;
 			missionText.text = "Rescue the planet Sugloria from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 12:
 			timeCounter = 540;
-			StaticScript.soucerToBeDestroyed = 12;
+			StaticScript.saucersToBeDestroyed = 12;
 			missionText.text = "Rescue the planet Laonerth from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 13:
 			timeCounter = 600;
-			StaticScript.soucerToBeDestroyed = 14;
+			StaticScript.saucersToBeDestroyed = 14;
 			missionText.text = "Rescue the planet Potania from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 14:
 			timeCounter = 660;
-			StaticScript.soucerToBeDestroyed = 16;
+			StaticScript.saucersToBeDestroyed = 16;
 			missionText.text = "Rescue the planet Privevio Games from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 15:
 			timeCounter = 300;
-			StaticScript.soucerToBeDestroyed = 8;
+			StaticScript.saucersToBeDestroyed = 8;
 			missionText.text = "Rescue the planet Vesta from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 16:
 			timeCounter = 360;
-			StaticScript.soucerToBeDestroyed = 10;
+			StaticScript.saucersToBeDestroyed = 10;
 			missionText.text = "Rescue the planet Juno from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 17:
 			timeCounter = 420;
-			StaticScript.soucerToBeDestroyed = 12;
+			StaticScript.saucersToBeDestroyed = 12;
 			missionText.text = "Rescue the planet Ceres from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 18:
 			timeCounter = 480;
-			StaticScript.soucerToBeDestroyed = 14;
+			StaticScript.saucersToBeDestroyed = 14;
 			missionText.text = "Rescue the planet Pallas from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 19:
 			timeCounter = 540;
-			StaticScript.soucerToBeDestroyed = 16;
+			StaticScript.saucersToBeDestroyed = 16;
 			missionText.text = "Rescue the planet Saturn from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 20:
 			timeCounter = 600;
-			StaticScript.soucerToBeDestroyed = 18;
+			StaticScript.saucersToBeDestroyed = 18;
 			missionText.text = "Rescue the planet Uranus from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 21:
 			timeCounter = 660;
-			StaticScript.soucerToBeDestroyed = 20;
+			StaticScript.saucersToBeDestroyed = 20;
 			missionText.text = "Rescue the planet Privevio Games from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 22:
 			timeCounter = 300;
-			StaticScript.soucerToBeDestroyed = 12;
+			StaticScript.saucersToBeDestroyed = 12;
 			missionText.text = "Rescue the planet Terminus from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 23:
 			timeCounter = 360;
-			StaticScript.soucerToBeDestroyed = 14;
+			StaticScript.saucersToBeDestroyed = 14;
 			missionText.text = "Rescue the planet Tralfamadore from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 24:
 			timeCounter = 420;
-			StaticScript.soucerToBeDestroyed = 16;
+			StaticScript.saucersToBeDestroyed = 16;
 			missionText.text = "Rescue the planet Magrathea from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 25:
 			timeCounter = 480;
-			StaticScript.soucerToBeDestroyed = 18;
+			StaticScript.saucersToBeDestroyed = 18;
 			missionText.text = "Rescue the planet Tatooine from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 26:
 			timeCounter = 540;
-			StaticScript.soucerToBeDestroyed = 20;
+			StaticScript.saucersToBeDestroyed = 20;
 			missionText.text = "Rescue the planet Ambar from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 27:
 			timeCounter = 600;
-			StaticScript.soucerToBeDestroyed = 22;
+			StaticScript.saucersToBeDestroyed = 22;
 			missionText.text = "Rescue the planet Pandora from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		case 28:
 			timeCounter = 660;
-			StaticScript.soucerToBeDestroyed = 24;
+			StaticScript.saucersToBeDestroyed = 24;
 			missionText.text = "Rescue the planet Privevio Games from Enemy space Ships within  " + timeCounter / 60 + " Minutes.";
 			break;
 		}
-		// The original target is copied to overDestroyed because soucerToBeDestroyed counts down
+		// The original target is copied to overDestroyed because saucersToBeDestroyed counts down
 		// as saucers die. The HUD needs the starting total.
-		overDestroyed = StaticScript.soucerToBeDestroyed;
+		overDestroyed = StaticScript.saucersToBeDestroyed;
 	}
 	public void checker()
 	{
 		// A win needs time left. If the target is reached at the same moment time runs out, failed
 		// wins because Sucessful never ran.
-		if (timeCounter > 0 && isEnd == false && StaticScript.soucerToBeDestroyed <= 0) {
+		if (timeCounter > 0 && isEnd == false && StaticScript.saucersToBeDestroyed <= 0) {
 			Sucessful ();
 		}
 		if (timeCounter <= 0) {

@@ -27,7 +27,7 @@ public class PlayerBullet : MonoBehaviour {
 				// this saucer again.
 				col.tag="Untagged";
 				StaticScript.DestroyedCount++;
-				StaticScript.soucerToBeDestroyed--;
+				StaticScript.saucersToBeDestroyed--;
 				col.transform.GetChild(0).gameObject.transform.GetChild(3).gameObject.GetComponent<EnemyBullet>().blastSound.Play();			
 				col.transform.GetChild(0).gameObject.transform.GetChild(2).gameObject.SetActive(true);
 				StartCoroutine (blastWaiter (col.gameObject, 0.5f));

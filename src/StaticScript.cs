@@ -15,5 +15,5 @@ public class StaticScript : MonoBehaviour {
 	public static bool isFire;
 	public static float life;
 	public static int DestroyedCount;
-	public static int soucerToBeDestroyed;
+	public static int saucersToBeDestroyed;
 }
