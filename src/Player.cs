@@ -187,7 +187,7 @@ public class Player : MonoBehaviour {
 			isEnd = true;
 			arrow.SetActive (false);
 			isSuccess = true;
-			StartCoroutine (waitForSucccessful (2));
+			StartCoroutine (waitForSuccessful (2));
 		}
 	}
 	public void SucessfulWaiter()
@@ -426,7 +426,7 @@ public class Player : MonoBehaviour {
 		failedWaiter ();
 	}
 
-	IEnumerator waitForSucccessful(float waitTime)
+	IEnumerator waitForSuccessful(float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
 		SucessfulWaiter ();
