@@ -39,9 +39,9 @@ public class PlayerBullet : MonoBehaviour {
 			}
 		}
 	}
-	IEnumerator blastWaiter(GameObject temp, float waitTime)
+	IEnumerator blastWaiter(GameObject enemy, float waitTime)
 	{
 		yield return new WaitForSeconds(waitTime);
-		Destroy(temp);
+		Destroy(enemy);
 	}
 }
