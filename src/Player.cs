@@ -172,8 +172,7 @@ public class Player : MonoBehaviour {
 
 	public Transform Objective()
 	{
-		GameObject obj = levels.transform.GetChild (StaticScript.LevelSelected - 1).GetChild (0).gameObject;
-		return obj.transform;
+		return levels.transform.GetChild (StaticScript.LevelSelected - 1).GetChild (0);
 	}
 
 
